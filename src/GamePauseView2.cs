@@ -1,4 +1,4 @@
-using CallBackManager;
+using static CallBackManager;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;

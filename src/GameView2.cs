@@ -1,4 +1,4 @@
-using CallBackManager;
+using static CallBackManager;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
@@ -34,8 +34,7 @@ public class GameView2 : View<GameView2>
 	}
 	void	Update(){
 		coinText.text = GameData.Coin.ToString ();
-		// Best label shows the max round, not the max score.
-		bestScoreText.text = GameData.BBTMaxRound.ToString ();
+		bestScoreText.text = GameData.BBTMaxScore.ToString ();
 		passCountText.text = string.Format (LanguageManager.Get ("Round {0}"),GameControl2.Instance.passRow);
 		scoreText.text = GameControl2.Instance.score.ToString ();
 	}

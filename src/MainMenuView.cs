@@ -1,5 +1,5 @@
 using UnityEngine.UI;
-using CallBackManager;
+using static CallBackManager;
 using UnityEngine;
 using DG.Tweening;
 using System;
@@ -71,8 +71,7 @@ public class MainMenuView : View<MainMenuView>
 			ballGO.SetActive (true);
 		}
 
-		// Labelled bestRound but shows the best score.
-		bestRound.text = GameData.BBTMaxScore.ToString ();
+		bestRound.text = GameData.BBTMaxRound.ToString ();
 	}
     public void StartGame()
     {

@@ -1,4 +1,4 @@
-using CallBackManager;
+using static CallBackManager;
 using UnityEngine;
 using DG.Tweening ;
 

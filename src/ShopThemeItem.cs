@@ -1,5 +1,3 @@
-using Valdaza.Pixel.Base;
-using Valdaza.Pixel.Model;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,6 @@
 using System.Collections;
 using UnityEngine.UI;
-using CallBackManager;
+using static CallBackManager;
 using UnityEngine;
 using DG.Tweening;
 using System;

@@ -1,4 +1,4 @@
-using CallBackManager;
+using static CallBackManager;
 
 /// <summary>
 /// Per-screen base: each T gets its own static Current, prefab path "View/&lt;T name&gt;" and

@@ -1,5 +1,5 @@
 using System.Collections;
-using CallBackManager;
+using static CallBackManager;
 using DG.Tweening;
 using UnityEngine;
 using System;
