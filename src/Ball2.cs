@@ -11,7 +11,7 @@ public class Ball2 : MonoBehaviour
 	/// <summary>
 	/// From this many wall hits in one shot on, each wall hit asks for a scatter prop.
 	/// </summary>
-	const int ScatterWallHits = 5;
+	const int ScatterWallHits = 3;
 
 	public Rigidbody2D rb2D;
 	public Image ballImage;

@@ -30,7 +30,8 @@ namespace UnityEngine.UI
     {
         public Sprite sprite;
         public Sprite overrideSprite;
-        public float fillAmount = 1;
+        float fill = 1;
+        public float fillAmount { get => fill; set => fill = Mathf.Clamp01(value); }
     }
 
     public sealed class Button : Behaviour
