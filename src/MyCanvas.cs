@@ -127,9 +127,10 @@ public class MyCanvas : MonoBehaviour
         // is not destroyed again.
         if (Views.Count > 0)
         {
-            if (Views.Peek() != null)
+            BaseView view = Views.Pop();
+            if (view != null)
             {
-                DestroyImmediate(Views.Pop().gameObject);
+                DestroyImmediate(view.gameObject);
             }
             Histroy.Pop();
         }

@@ -47,9 +47,11 @@ public class Jobs : Play
     {
         StartGame();
         Assert.Contains("Guide/Tips: Slide down to shoot", Do("wait 1", "show"));
-        ShootUp(10);
-        Assert.Contains("Guide/Tips: Try to shoot the combo tool", Do("show"));
-        ShootAt(0, 400, 6);
+        ShootUp(1);
+        Settle();
+        Assert.Contains("Guide/Tips: Try to shoot the combo tool", Do("wait 2", "show"));
+        ShootAt(0, 400, 1);
+        Settle();
         Assert.Contains("Now start your journey", Do("show"));
         Assert.Equal(2, GameControl2.Instance.balls.Count);
         ShootUp(1.5f);
@@ -116,7 +118,7 @@ public class Jobs : Play
     }
 
     static string Board() => string.Join(";", GameControl2.Instance.boxes.Select(b => $"{b.X},{b.Y},{b.hp},{b.name}"))
-        + "|" + string.Join(";", GameControl2.Instance.props.Select(p => $"{p.X},{p.Y},{p.propType}"))
+        + "|" + string.Join(";", GameControl2.Instance.props.Where(p => p.enabled).Select(p => $"{p.X},{p.Y},{p.propType}"))
         + $"|{GameControl2.Instance.passRow},{GameControl2.Instance.score},{GameControl2.Instance.balls.Count}";
 
     [Fact]
@@ -124,7 +126,8 @@ public class Jobs : Play
     {
         NewPlayControl.NewPlayer = false;
         StartGame();
-        ShootUp();
+        ShootUp(1);
+        Settle();
         string before = Board();
         Program.SetupScene();
         StartGame();
@@ -233,14 +236,6 @@ public class Jobs : Play
         Assert.Contains("Items/ball3/Selected: Selected", Do("show"));
         Do("tap ReturnLastView", "wait 1", "tap StartGame", "wait 1.5");
         Assert.Equal("ball3", GameControl2.Instance.balls[0].ballImage.sprite.name);
-    }
-
-    static RankViewItem Item(string name)
-    {
-        Transform view = RankView.Current.transform;
-        for (int i = 0; i < view.childCount; i++)
-            if (view.GetChild(i).name == name) return view.GetChild(i).GetComponent<RankViewItem>();
-        return null;
     }
 
     [Fact]

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -15,11 +17,26 @@ public abstract class Play : IDisposable
     readonly StringWriter output = new StringWriter();
     readonly TextWriter console = Console.Out;
 
-    protected Play()
+    /// <summary>The game's static fields as a fresh process has them.</summary>
+    static readonly (FieldInfo, object)[] Fresh;
+
+    static Play()
     {
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Data);
+        Fresh = typeof(GameControl2).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters)
+            .SelectMany(t =>
+            {
+                RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+                return t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+            })
+            .Where(f => !f.IsInitOnly && !f.IsLiteral).Select(f => (f, f.GetValue(null))).ToArray();
+    }
+
+    protected Play()
+    {
         if (Directory.Exists(Data)) Directory.Delete(Data, true);
         Console.SetOut(output);
+        foreach (var (field, value) in Fresh) field.SetValue(null, value);
         Program.SetupScene();
     }
 
@@ -56,11 +73,24 @@ public abstract class Play : IDisposable
         File.WriteAllText(Application.persistentDataPath + "/GameProgressProp", props);
     }
 
+    /// <summary>Waits until every ball is back and the turn is over.</summary>
+    protected void Settle()
+    {
+        for (int i = 0; i < 60 && GameControl2.Instance.readyBalls.Count < GameControl2.Instance.balls.Count; i++) Do("wait 1");
+        Do("wait 1");
+    }
+
     protected string StartGame()
     {
         string said = Do("wait 0.5", "tap StartGame");
         return said + Do("wait 1.5");
     }
 
-    protected static int[] Boxes() => GameControl2.Instance.boxes.Select(b => b.hp).ToArray();
+    protected static RankViewItem Item(string name)
+    {
+        Transform view = RankView.Current.transform;
+        for (int i = 0; i < view.childCount; i++)
+            if (view.GetChild(i).name == name) return view.GetChild(i).GetComponent<RankViewItem>();
+        return null;
+    }
 }

@@ -126,7 +126,7 @@ namespace UnityEngine
         internal float resumeAt;
         internal int frame;
 
-        internal bool Ready => Time.time >= resumeAt && PlayerLoop.frameCount > frame;
+        internal bool Ready => Time.time >= resumeAt - 1e-4f && PlayerLoop.frameCount > frame;
 
         internal void Step()
         {
