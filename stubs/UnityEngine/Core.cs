@@ -34,7 +34,6 @@ namespace UnityEngine
         internal Prefab.Node prefab;
         bool active = true;
         public Transform transform { get; }
-        public GameObject gameObject => this;
 
         public GameObject(string name) : this(name, true) { }
         internal GameObject(string name, bool inScene)

@@ -41,12 +41,7 @@ namespace DG.Tweening
         /// <summary>Sets the values at time t of the loop; wrapped says a loop just ended before t.</summary>
         internal abstract void Goto(float t, bool wrapped);
 
-        public void Kill(bool complete = false)
-        {
-            if (!active) return;
-            active = false;
-            if (complete) { Goto(duration, false); onComplete?.Invoke(); }
-        }
+        public void Kill(bool complete = false) => active = false;
 
         public bool IsPlaying() => active;
     }
@@ -149,11 +144,9 @@ namespace DG.Tweening
             DOTween.Sequence().Append(Move(t, duration, (from, k) =>
                 Vector3.Lerp(from, end, k) + Vector3.up * (jumpPower * MathF.Abs(MathF.Sin(k * MathF.PI * numJumps)))));
 
-        public static int DOKill(this Component target, bool complete = false)
+        public static void DOKill(this Component target)
         {
-            var mine = PlayerLoop.tweens.Where(t => t.active && ReferenceEquals(t.target, target)).ToArray();
-            foreach (var t in mine) t.Kill(complete);
-            return mine.Length;
+            foreach (var t in PlayerLoop.tweens.Where(t => ReferenceEquals(t.target, target))) t.Kill();
         }
     }
 }

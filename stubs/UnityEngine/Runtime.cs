@@ -14,7 +14,7 @@ namespace UnityEngine
     /// <summary>Runs the scene: what the Unity player does between frames.</summary>
     public static class PlayerLoop
     {
-        public const float FrameTime = 1f / 60;
+        internal const float FrameTime = 1f / 60;
         internal static List<GameObject> objects = new List<GameObject>();
         internal static List<Coroutine> coroutines = new List<Coroutine>();
         internal static List<Tween> tweens = new List<Tween>();
@@ -27,7 +27,7 @@ namespace UnityEngine
         {
             foreach (var o in objects) { o.destroyed = true; o.components.ForEach(c => c.destroyed = true); }
             objects.Clear(); coroutines.Clear(); tweens.Clear(); destroyQueue.Clear();
-            Time.timeScale = 1; Time.time = Time.unscaledTime = fixedTime = 0;
+            Time.timeScale = 1; Time.time = fixedTime = 0;
             Input.Release(); Input.mouseHeld = Input.mouseUp = false;
             Physics2D.Reset();
             PlayerPrefs.Load();
@@ -48,7 +48,6 @@ namespace UnityEngine
         public static void Frame()
         {
             frameCount++;
-            Time.unscaledTime += FrameTime;
             Time.deltaTime = FrameTime * Time.timeScale;
             Time.time += Time.deltaTime;
             StartPending();
@@ -101,7 +100,6 @@ namespace UnityEngine
     {
         public static float timeScale = 1;
         public static float time { get; internal set; }
-        public static float unscaledTime { get; internal set; }
         public static float deltaTime { get; internal set; }
         public static float fixedDeltaTime => 0.02f;
     }
