@@ -32,7 +32,7 @@ public class BaseView : UnityEngine.MonoBehaviour{
     {
 
     }
-    private void OnApplicationPause(bool pause)
+    protected void OnApplicationPause(bool pause)
     {
         // Forwards pause state to the ad SDK.
         IronSource.Agent.onApplicationPause(pause);

@@ -316,7 +316,9 @@ public class Jobs : Play
     {
         NewPlayControl.NewPlayer = false;
         StartGame();
-        Assert.Contains("Statistic: 切出游戏 2", Do("pause", "resume"));
+        string said = Do("pause", "resume");
+        Assert.Contains("Statistic: 切出游戏 2", said);
+        Assert.Contains("IronSource: onApplicationPause True", said);
     }
 
     [Fact]
