@@ -28,7 +28,7 @@ namespace UnityEngine
             foreach (var o in objects) { o.destroyed = true; o.components.ForEach(c => c.destroyed = true); }
             objects.Clear(); coroutines.Clear(); tweens.Clear(); destroyQueue.Clear();
             Time.timeScale = 1; Time.time = fixedTime = 0;
-            Input.Release(); Input.mouseHeld = Input.mouseUp = false;
+            Input.Release(); Input.mouseHeld = false;
             Physics2D.Reset();
             PlayerPrefs.Load();
             com.batmobi.AdController.loaded.Clear();
@@ -76,7 +76,7 @@ namespace UnityEngine
             for (MonoBehaviour[] pending; (pending = Live().Where(m => m.awoken && !m.started).ToArray()).Length > 0;)
                 foreach (var m in pending)
                 {
-                    if (m.started || m.destroyed) continue;
+                    if (m.destroyed) continue;
                     m.started = true;
                     if (Messages.Call(m, "Start") is System.Collections.IEnumerator e) m.StartCoroutine(e);
                 }
