@@ -125,16 +125,19 @@ public class GameControl2 : MonoBehaviour
 
 		Box2.GetDefaultGradeColor ();
 
+		// Each game keeps its own best turn; a revive goes on in the same game.
+		Combo = 0;
 
 
 		if (NewPlayControl.NewPlayer) {
 			NewPlayControl.OnGuideStart ();
 		} else {
 			GameData.LoadGameProgress ();
-			// A loaded game with rows only needs boxContent shifted down to match. A fresh game
-			// places the first ball and the first row.
+			// A loaded game with rows needs boxContent shifted down to match and its round
+			// restored. A fresh game places the first ball and the first row.
 			if (passRow > 0) { // 第二次开局
 				boxContent.localPosition = Vector2.down * passRow * SpacingY;
+				Round = passRow;
 			} else //全新开局
 				{
 				AddBall (shotPosition);
@@ -406,7 +409,7 @@ public class GameControl2 : MonoBehaviour
 		flashImage.color = Color.clear;
 		flashImage.gameObject.SetActive (false);
 
-		// The static Combo keeps the best turn; the per-turn combo is reset.
+		// The static Combo keeps the best turn of this game; the per-turn combo is reset.
 		if (combo > Combo) {
 			Combo = combo;
 		}

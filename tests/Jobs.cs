@@ -168,6 +168,7 @@ public class Jobs : Play
         Do("wait 1.5");
         string screen = Do("show");
         Assert.Contains("GameSettlementView2(Clone)/Score: 1", screen);
+        Assert.Contains("GameSettlementView2(Clone)/Round: 10", screen);
         Assert.Contains("GameSettlementView2(Clone)/BestScore: 1", screen);
         Assert.Contains("GameSettlementView2(Clone)/Revive [button]", screen);
         Assert.DoesNotContain("/Replay", screen);
@@ -177,6 +178,18 @@ public class Jobs : Play
         Assert.DoesNotContain("/Revive", screen);
         Assert.Contains("GameSettlementView2(Clone)/Replay [button]", screen);
         Assert.Contains("GameSettlementView2(Clone)/Home [button]", screen);
+    }
+
+    [Fact]
+    public void EachGameShowsItsOwnCombo()
+    {
+        Saved(10, 20, "4|3|500|500|Box2\n");
+        StartGame();
+        ShootUp(5.5f);
+        Assert.Contains("GameSettlementView2(Clone)/Combo: 20\n", Do("wait 1.5", "show"));
+        Do("wait 4", "tap Home", "wait 2");
+        NearTheFloor();
+        Assert.Contains("GameSettlementView2(Clone)/Combo: 1\n", Do("wait 1.5", "show"));
     }
 
     [Fact]
