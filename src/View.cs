@@ -21,7 +21,8 @@ public class View<T>:BaseView where T : class {
     protected void OnApplicationPause(bool pause)
     {
 		base.OnApplicationPause (pause);
-		AppUtils.Instance.UploadStatistic ("切出游戏",AppUtils.OperateType.CLICK);
+		if (pause)
+			AppUtils.Instance.UploadStatistic ("切出游戏",AppUtils.OperateType.CLICK);
 
     }
 	protected	void	Start()

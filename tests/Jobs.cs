@@ -329,9 +329,10 @@ public class Jobs : Play
     {
         NewPlayControl.NewPlayer = false;
         StartGame();
-        string said = Do("pause", "resume");
+        string said = Do("pause");
         Assert.Contains("Statistic: 切出游戏 2", said);
         Assert.Contains("IronSource: onApplicationPause True", said);
+        Assert.DoesNotContain("切出游戏", Do("resume"));
     }
 
     [Fact]
