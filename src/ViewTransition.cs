@@ -71,7 +71,7 @@ public class ViewTransition : MonoBehaviour
             }
             Instance.toDo = todo;
             // Ends with a fade out, so endToDo from the earlier call still runs.
-            Instance.canvasGroup.DOFade(1, (1 - Instance.canvasGroup.alpha) * FadeTime).SetUpdate(true).OnComplete(() =>
+            Instance.fadeTween = Instance.canvasGroup.DOFade(1, (1 - Instance.canvasGroup.alpha) * FadeTime).SetUpdate(true).OnComplete(() =>
             {
                 Instance.CompleteToDo();
             });

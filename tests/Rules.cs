@@ -85,6 +85,8 @@ public class Rules : Play
         Assert.IsType<MainMenuView>(canvas.CurrentView);
         Assert.Single(canvas.Views);
         Assert.Single(canvas.Histroy);
+        Do("wait 1", "tap Shop", "tap Shop", "tap Rank", "wait 1");
+        Assert.Equal(2, canvas.Histroy.Count);
     }
 
     [Fact]
