@@ -113,7 +113,7 @@ public class SoundManager : MonoBehaviour {
 	}
 	public static void CheckBGM(){
 		if (BGMAS != null) {
-			if (SoundState && SoundValue > 0) {
+			if (SoundState && MusicState && SoundValue > 0) {
 				// Music plays at 80% of the effect volume, e.g. SoundValue 5 gives 0.4.
 				BGMAS.volume = SoundValue / 10f * 0.8f;
 			}
