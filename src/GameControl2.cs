@@ -840,12 +840,12 @@ public class GameControl2 : MonoBehaviour
 	public void CheckAddScatter (Ball2 ball)
 	{
 		// A nearly horizontal ball (|vy| < 0.6) gets a Scatter prop in the side column it is
-		// heading toward, at its current row. This is skipped below row -8 or when a prop already
-		// occupies that cell.
+		// heading toward (column 0 is on the right), at its current row. This is skipped below row
+		// -8 or when a prop already occupies that cell.
 		if (Mathf.Abs (ball.rb2D.velocity.y) < 0.6f) {
 			int row = Pos2Row (ball.transform.localPosition);
 			int y = passRow + row;
-			int x = ball.rb2D.velocity.x > 0 ? 6 : 0;
+			int x = ball.rb2D.velocity.x > 0 ? 0 : 6;
 			if (row > -8 && !props.Find (item => item.X == x && item.Y == y)) {
 				Prop prop = Prop.Create (Prop.PropType.Scatter);
 				prop.transform.SetParent (propContent, false);

@@ -418,7 +418,7 @@ public class GameData
         int score = 0;
         if (File.Exists(GameProgressPath))
         {
-            StreamReader sr = File.OpenText(GameProgressPath);
+            using StreamReader sr = File.OpenText(GameProgressPath);
             int.TryParse(sr.ReadLine(), out passRow);
             string[] shotPosition = sr.ReadLine().Split('|');
             GameControl2.Instance.shotPosition = new Vector2(float.Parse(shotPosition[0]), float.Parse(shotPosition[1]));
@@ -434,7 +434,7 @@ public class GameData
         }
         if (File.Exists(GameProgressPath_Box))
         {
-            StreamReader sr = File.OpenText(GameProgressPath_Box);
+            using StreamReader sr = File.OpenText(GameProgressPath_Box);
             // Trim drops the final newline, but CRLF lines still end in '\r', which is why the
             // name field is trimmed below.
             string[] resultString = sr.ReadToEnd().Trim().Split('\n');
@@ -455,7 +455,7 @@ public class GameData
         }
         if (File.Exists(GameProgressPath_Prop))
         {
-            StreamReader sr = File.OpenText(GameProgressPath_Prop);
+            using StreamReader sr = File.OpenText(GameProgressPath_Prop);
             string[] resultString = sr.ReadToEnd().Trim().Split('\n');
             foreach (var item in resultString)
             {

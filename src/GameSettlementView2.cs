@@ -43,6 +43,7 @@ public class GameSettlementView2 : View<GameSettlementView2>
     private Tweener t1;
     private Tweener t2;
     private Tweener t3;
+    private Sequence pulse;
 
     float waitReviveTime = 5;
 
@@ -59,6 +60,10 @@ public class GameSettlementView2 : View<GameSettlementView2>
         if (t3 != null)
         {
             t3.Kill();
+        }
+        if (pulse != null)
+        {
+            pulse.Kill();
         }
     }
 
@@ -125,7 +130,7 @@ public class GameSettlementView2 : View<GameSettlementView2>
         }
         // Pulses the revive button between 95% and 105% scale forever.
         reviveGO.transform.localScale = Vector3.one * 0.95f;
-        DOTween.Sequence()
+        pulse = DOTween.Sequence()
             .Append(reviveGO.transform.DOScale(Vector3.one * 1.05f, 0.3f))
             .Append(reviveGO.transform.DOScale(Vector3.one * 0.95f, 0.3f))
             .SetLoops(-1);

@@ -109,7 +109,8 @@ public class ShopView : View<ShopView>
 	IEnumerator	CountDown(){
 		while (true) {
 			if (cnt >= 60) {
-				cnt = 0;
+				// This tick is the first of the next minute.
+				cnt = 1;
 				// Unlocks at one minute left, not zero, and the counter is left as it is.
 				if (GameData.RemainHour == 0 && GameData.RemainMinute == 1) {
 					GameData.VideoAvailable = 1;
