@@ -3,7 +3,7 @@
  * an aim line and fires a volley through DoShot, and FixedUpdate keeps the aim fresh while the
  * button is held. Balls that reach the bottom trigger go back into readyBalls. When all of them
  * are back, delayAddBall merges any collected pickup balls, ends the turn, and then either adds a
- * row through tfGameAddLineBox or ends the game. Rows are built by AddBox and AddProp at positions
+ * row through AddLineBox or ends the game. Rows are built by AddBox and AddProp at positions
  * derived from passRow, and progress is saved one frame after each row change.
  */
 using System;
@@ -38,7 +38,7 @@ public class GameControl2 : MonoBehaviour
 	private bool shotted = false;
 	private bool shotting = false;
 	/// <summary>
-	/// Allows one split prop at a time: set when tfGameAddLineBox places one, cleared by DoOver and
+	/// Allows one split prop at a time: set when AddLineBox places one, cleared by DoOver and
 	/// DoRevive.
 	/// </summary>
 	public bool hasSplitTool = false;
@@ -104,7 +104,7 @@ public class GameControl2 : MonoBehaviour
 	{
 		Instance = this;
 		// The grade colours are shuffled here, before Start or any box runs.
-		tfGameRandomColorList ();
+		RandomColorList ();
 	}
 
 	void Start ()
@@ -141,7 +141,7 @@ public class GameControl2 : MonoBehaviour
 			} else //全新开局
 				{
 				AddBall (shotPosition);
-				tfGameAddLineBox ();
+				AddLineBox ();
 			}
 		}
 
@@ -171,12 +171,12 @@ public class GameControl2 : MonoBehaviour
 				pointerCenter.transform.SetParent (transform, false);
 				pointerCenter.transform.localPosition = onTouchPosition;
 				pointerCenter.transform.position += Vector3.back;
-				tfGameCheckPointerGO ();
+				CheckPointerGO ();
 			} else if (Input.GetMouseButtonUp (0)) {
 				// Firing requires every ball to be back, a press that began in range, and a valid
 				// aim.
 				if (!shotting && readyBalls.Count == balls.Count && pointerRange && onTouch) {
-					if (tfGameCheckPointerGO ()) {//判断手机坐标，方向
+					if (CheckPointerGO ()) {//判断手机坐标，方向
 						StartCoroutine (DoShot (shotPower));
 					}
 				}
@@ -186,7 +186,7 @@ public class GameControl2 : MonoBehaviour
 			}
 
 			if (!shotting) {
-				tfGameShowBallNum ();
+				ShowBallNum ();
 			}
 		}
 	}
@@ -210,14 +210,14 @@ public class GameControl2 : MonoBehaviour
 					return;
 				}	
 			
-				tfGameCheckPointerGO ();}
+				CheckPointerGO ();}
 			else {
 				shotPointer.gameObject.SetActive (false);
 			}
 		}
 	}
 	//计算两点确定射线
-	bool tfGameCheckPointerGO ()
+	bool CheckPointerGO ()
 	{
 		// Needs at least one ready ball and an existing pointerCenter. Both callers reach this
 		// only after the press has created the marker.
@@ -246,7 +246,7 @@ public class GameControl2 : MonoBehaviour
 			shotPointer.transform.localPosition = shotPosition;
 			shotPointer.transform.localRotation = Quaternion.Euler (0, 0, Mathf.Atan2 (dir.y, dir.x) * Mathf.Rad2Deg - 90);
 			shotPointer.Set ((shotPower.magnitude - 5) / 3);
-			tfGameShowBallNum ();
+			ShowBallNum ();
 			return true;
 		} else if (Vector3.Angle (Vector3.up, dir) > 95) {
 			Vector3 _p = lp - onTouchPosition;
@@ -258,7 +258,7 @@ public class GameControl2 : MonoBehaviour
 			shotPointer.transform.localPosition = shotPosition;
 			shotPointer.transform.localRotation = Quaternion.Euler (0, 0, Mathf.Atan2 (dir_.y, dir_.x) * Mathf.Rad2Deg - 90);
 			shotPointer.Set ((shotPower.magnitude - 5) / 3);
-			tfGameShowBallNum ();
+			ShowBallNum ();
 			return true;
 		} else {
 			shotPointer.gameObject.SetActive (false);
@@ -267,7 +267,7 @@ public class GameControl2 : MonoBehaviour
 		}
 	}
 
-	void tfGameShowBallNum ()
+	void ShowBallNum ()
 	{
 		
 		ballNumText.gameObject.SetActive (true);
@@ -422,7 +422,7 @@ public class GameControl2 : MonoBehaviour
 			if (NewPlayControl.NewPlayer) {
 				NewPlayControl.OnGuideBallBottomTrigger ();
 			} else {
-				tfGameAddLineBox ();
+				AddLineBox ();
 			}
 		} else {
 			Debug.Log ("game over!");
@@ -532,7 +532,7 @@ public class GameControl2 : MonoBehaviour
 	/// Adds one row. It shuffles the seven columns with a swap per index, then takes columns from
 	/// the front of the list so no two items share a column.
 	/// </summary>
-	public void tfGameAddLineBox ()
+	public void AddLineBox ()
 	{
 		passRow++;
 		Round = passRow;
@@ -649,7 +649,7 @@ public class GameControl2 : MonoBehaviour
 	/// Tutorial rows with fixed content. Steps 1 and 2 set isShowFade, which makes Update ignore
 	/// input until the fade callback clears it.
 	/// </summary>
-	public void tfGameAddGuideLine (int step)
+	public void AddGuideLine (int step)
 	{
 		passRow++;
 		Round = passRow;
@@ -856,7 +856,7 @@ public class GameControl2 : MonoBehaviour
 		}
 	}
 
-	public void tfGameRandomColorList ()
+	public void RandomColorList ()
 	{
 		//随机练习颜色
 

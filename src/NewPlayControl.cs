@@ -52,7 +52,7 @@ public class NewPlayControl : MonoBehaviour
         isShowFade = false;
         GameControl2.Instance.AddBall(GameControl2.Instance.shotPosition);
         // 球来自何处
-        GameControl2.Instance.tfGameAddGuideLine(step);
+        GameControl2.Instance.AddGuideLine(step);
         if (Instance != null)
         {
             ShowTips("Slide down to shoot");
@@ -81,7 +81,7 @@ public class NewPlayControl : MonoBehaviour
                     ShowTips("Try to shoot the combo tool");
                     Instance.hand.gameObject.SetActive(true);
                     // 球来自何处
-                    GameControl2.Instance.tfGameAddGuideLine(step);
+                    GameControl2.Instance.AddGuideLine(step);
                 }
                 break;
             // B
@@ -94,7 +94,7 @@ public class NewPlayControl : MonoBehaviour
                     ShowTips("Well done. \nNow start your journey with trials.");
                     Instance.hand.gameObject.SetActive(true);
                     // 球来自何处
-                    GameControl2.Instance.tfGameAddGuideLine(step);
+                    GameControl2.Instance.AddGuideLine(step);
                 }
                 break;
             // C
@@ -104,7 +104,7 @@ public class NewPlayControl : MonoBehaviour
 				Destroy(Instance.gameObject);
                 Instance = null;
                 step = -1;
-                GameControl2.Instance.tfGameAddLineBox();
+                GameControl2.Instance.AddLineBox();
                 break;
         }
     }
