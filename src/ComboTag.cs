@@ -67,7 +67,7 @@ public class ComboTag : MonoBehaviour
 			ComboTag.Instance.transform.localPosition = Vector2.right * 230f + Vector2.up * 150f;
 		}
 		// num 0 gives 0.5, num 50 gives 0.25, and num 100 or more clamps to 0.
-		ComboTag.CurrentColor = GameData.GradientColor(Mathf.Clamp((1f - (float)num / 100f) * 0.5f, 0f, 0.5f), 0.3f, 1f);
+		ComboTag.CurrentColor = GameData.GradientColor(Mathf.Clamp((1f - num / 100f) * 0.5f, 0f, 0.5f), 0.3f, 1f);
 		ComboTag.Instance.Set(string.Empty + num, ComboTag.CurrentColor);
 	}
 }

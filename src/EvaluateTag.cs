@@ -24,21 +24,21 @@ public class EvaluateTag : MonoBehaviour
 	{
 		// Keeps the value from before this tick, so the bursts fire on the tick where duration
 		// drops below 1.
-		float num = this.duration;
+		float lastDuration = this.duration;
 		this.duration -= Time.fixedDeltaTime;
 		if (this.duration < 1f)
 		{
-			if (num >= 1f)
+			if (lastDuration >= 1f)
 			{
 				// Five characters give 5/2+1 = 3 bursts.
-				int num2 = this.tagText.text.Length / 2 + 1;
-				for (int i = 0; i < num2; i++)
+				int boomCount = this.tagText.text.Length / 2 + 1;
+				for (int i = 0; i < boomCount; i++)
 				{
 					GameObject boom = PrefabManager.New("Box2Boom");
 					boom.transform.SetParent(GameControl2.Instance.transform, false);
 					// With 3 bursts the offsets are 75 left, 0 and 75 right, so they sit centred
 					// and 75 apart, 60 up and one unit toward the camera.
-					boom.transform.localPosition = Instance.transform.position + Vector3.back + Vector3.up * 60f + Vector3.left * ((float)(num2 - 1) / 2f - (float)i) * 75f;
+					boom.transform.localPosition = Instance.transform.position + Vector3.back + Vector3.up * 60f + Vector3.left * ((boomCount - 1) / 2f - i) * 75f;
 					boom.GetComponent<ParticleSystem>().startColor = this.tagText.color;
 					// Each burst removes itself after one second, even though the tag is already
 					// gone.

@@ -226,7 +226,7 @@ public class GameControl2 : MonoBehaviour
 		onTouchPosition = new Vector2 ((Input.mousePosition.x / Screen.width - 0.5f) * 720, (Input.mousePosition.y / Screen.height - 0.5f) * 1280) + pos.normalized * 5;
 
 
-		Vector2 lp = new Vector3 ((Input.mousePosition.x / Screen.width - 0.5f) * 720, (Input.mousePosition.y / Screen.height - 0.5f) * 1280);
+		Vector2 lp = new Vector2 ((Input.mousePosition.x / Screen.width - 0.5f) * 720, (Input.mousePosition.y / Screen.height - 0.5f) * 1280);
 
 		if (lp.y > 530) {
 			return false;
@@ -833,8 +833,8 @@ public class GameControl2 : MonoBehaviour
 		b.transform.SetParent (ballContent, false);
 		b.transform.position = prop.transform.position;
 		b.ballImage.color = Color.red;
-		float fff = UnityEngine.Random.Range (0, 30) * (UnityEngine.Random.Range (0, 2) * 2 - 1);
-		b.rb2D.velocity = Quaternion.Euler (0, 0, fff) * ball.rb2D.velocity;
+		float angle = UnityEngine.Random.Range (0, 30) * (UnityEngine.Random.Range (0, 2) * 2 - 1);
+		b.rb2D.velocity = Quaternion.Euler (0, 0, angle) * ball.rb2D.velocity;
 	}
 
 	public void CheckAddScatter (Ball2 ball)

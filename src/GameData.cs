@@ -40,7 +40,7 @@ public class GameData
         get
         {
             // Defaults to 1 when never written, unlike the counters below, which default to 0.
-            return PlayerPrefs.GetInt("VideoAvailable", 1); ;
+            return PlayerPrefs.GetInt("VideoAvailable", 1);
         }
         set
         {

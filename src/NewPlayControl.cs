@@ -124,9 +124,9 @@ public class NewPlayControl : MonoBehaviour
             {
                 // Fades alpha to 0.3 and back to 1, 1.8 s per cycle, until the next ShowTips kills
                 // it.
-                Instance.mySequence = DOTween.Sequence().Append(Instance.tipsText.DOFade(0.3f, (float)0.9))
-                    .Append(Instance.tipsText.DOFade((float)1, (float)0.9))
-                    .SetLoops<Sequence>(-1);
+                Instance.mySequence = DOTween.Sequence().Append(Instance.tipsText.DOFade(0.3f, 0.9f))
+                    .Append(Instance.tipsText.DOFade(1f, 0.9f))
+                    .SetLoops(-1);
             }
             else
             {
@@ -151,10 +151,10 @@ public class NewPlayControl : MonoBehaviour
                     GameControl2.Instance.flashImage.gameObject.SetActive(true);
                     GameControl2.Instance.flashImage.color = Color.white;
                     //计算机闪烁提示
-                    Instance.flashSequence = DOTween.Sequence().Append(GameControl2.Instance.flashImage.DOFade(0.3f, (float)0.5))
-                        .Append(GameControl2.Instance.flashImage.DOFade((float)1, (float)0.5))
-                        .Append(GameControl2.Instance.flashImage.DOFade((float)0.3, (float)0.5))
-                        .Append(GameControl2.Instance.flashImage.DOFade((float)1, (float)0.5))
+                    Instance.flashSequence = DOTween.Sequence().Append(GameControl2.Instance.flashImage.DOFade(0.3f, 0.5f))
+                        .Append(GameControl2.Instance.flashImage.DOFade(1f, 0.5f))
+                        .Append(GameControl2.Instance.flashImage.DOFade(0.3f, 0.5f))
+                        .Append(GameControl2.Instance.flashImage.DOFade(1f, 0.5f))
                         .SetAutoKill()
                         .SetUpdate(true);
 

@@ -177,13 +177,13 @@ public class Prop : MonoBehaviour {
 	/// twitchGO scaled up.
 	/// </summary>
 	void DoScale(){
-		Vector3 startScale = Vector3.one;
+		Vector3 normalScale = Vector3.one;
 		if (this.scaleTween != null) {
 			this.scaleTween.Kill ();
 		}
-		this.twitchGO.localScale = startScale;
-		this.scaleTween = this.twitchGO.DOPunchScale (startScale*0.2f, 0.15f).OnComplete(()=>{
-			this.twitchGO.localScale=startScale;
+		this.twitchGO.localScale = normalScale;
+		this.scaleTween = this.twitchGO.DOPunchScale (normalScale*0.2f, 0.15f).OnComplete(()=>{
+			this.twitchGO.localScale=normalScale;
 		});
 	}
     /// <summary>
@@ -192,7 +192,7 @@ public class Prop : MonoBehaviour {
     /// </summary>
     static public Prop Create(PropType pt)
     {
-        GameObject go = PrefabManager.New("Prop" + pt);
+        PrefabManager.New("Prop" + pt);
         return Instance;
     }
     public void FadeOut()
