@@ -110,12 +110,13 @@ public class GameControl2 : MonoBehaviour
 	void Start ()
 	{
 
-		// SelectTheme is read as a single bit, so log2 gives its index (8 gives 3). Index 12 means
-		// pick at random among the unlocked themes 0..11 in ThemeList, skipping bit 1.
+		// SelectTheme is read as a single bit, so log2 gives its index (8 gives 3). The random
+		// skin's index, 12, means pick at random among the unlocked themes 0..11 in ThemeList,
+		// skipping bit 1.
 		ballThemeIndex = (int)Mathf.Log (GameData.SelectTheme, 2);
-		if (ballThemeIndex == 12) {
+		if (ballThemeIndex == (int)ShopThemeItem.ShopThemeType.random) {
 			List<int> ballThemeList = new List<int> ();
-			for (int i = 0; i < 12; i++) {
+			for (int i = 0; i < (int)ShopThemeItem.ShopThemeType.random; i++) {
 				if (i != 1 && ((GameData.ThemeList & (1 << i)) > 0)) {
 					ballThemeList.Add (i);	
 				}
@@ -589,7 +590,7 @@ public class GameControl2 : MonoBehaviour
 			// Prop types 3..7. Type 5 is placed only while hasSplitTool is false; otherwise this
 			// row gets no extra prop.
 			int laterType = UnityEngine.Random.Range (0, 5);
-			if (3 + laterType == 5) {			
+			if (3 + laterType == (int)Prop.PropType.Split) {			
 				if (!hasSplitTool) {
 					hasSplitTool = true;
 					AddProp (indexList [0], (Prop.PropType)(3 + laterType));
@@ -631,7 +632,7 @@ public class GameControl2 : MonoBehaviour
 
 		// Slides the grid down one row over 0.5 s, fades props more than 7 rows old or already
 		// hit, and moves propContent to the last sibling so it draws above the boxes.
-		boxContent.DOLocalMoveY (boxContent.localPosition.y - 100f, 0.5f);
+		boxContent.DOLocalMoveY (boxContent.localPosition.y - SpacingY, 0.5f);
 		foreach (var box in boxes) {
 			box.ColorDown ();
 		}
@@ -673,7 +674,7 @@ public class GameControl2 : MonoBehaviour
 			AddBox (4, 6);
 		}
 
-		boxContent.DOLocalMoveY (boxContent.localPosition.y - 100f, 0.5f);
+		boxContent.DOLocalMoveY (boxContent.localPosition.y - SpacingY, 0.5f);
 		foreach (var box in boxes) {
 			box.ColorDown ();
 		}

@@ -464,7 +464,7 @@ public class GameData
                 string[] str = item.Split('|');
                 GameControl2.Instance.passRow = int.Parse(str[0]);
                 GameControl2.Instance.AddProp(int.Parse(str[1]), (Prop.PropType)int.Parse(str[2]), false);
-                if (int.Parse(str[2]) == 5)
+                if (int.Parse(str[2]) == (int)Prop.PropType.Split)
                     GameControl2.Instance.hasSplitTool = true;
             }
             sr.Close();

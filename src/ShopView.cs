@@ -86,10 +86,9 @@ public class ShopView : View<ShopView>
     }
     
 	public void RemainTime(){
-		// Ticks are 100 ns, so 600,000,000 ticks make one minute; e.g. 90 minutes away cuts 1h30m
-		// off the wait.
+		// Whole minutes since the saved ticks; e.g. 90 minutes away cuts 1h30m off the wait.
 		long ss = DateTime.Now.Ticks - long.Parse(GameData.LastDate);
-		min = (int)(ss/600000000);
+		min = (int)(ss/TimeSpan.TicksPerMinute);
 		// Total minutes left; 0 or less unlocks the video.
 		int i = GameData.RemainHour * 60 + GameData.RemainMinute - min;
 		if (i <= 0) {
